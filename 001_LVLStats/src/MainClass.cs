@@ -64,6 +64,55 @@ namespace LVLStats {
 			}
 		}
 		
+		/// <summary>
+		/// Parses the command line, then prints the usage or the statistics of the level file.
+		/// </summary>
+		static void Main() {
+			_Cls = new MainClass();
+			_Parser = new CommandLineParser();
+			_Parser.GotSwitch += new CommandLineParser.GotSwitchEventHandler(_Parser_GotSwitch);
+			_Parser.InvalidSwitchType += new CommandLineParser.InvalidSwitchTypeEventHandler(_Parser_InvalidSwitchType);
+			_Parser.Parse(Environment.CommandLine, _Cls);
+			if (_Cls.ShowHelp || _Cls.Filename == null || _Cls.Filename.Length == 0) {
+				System.Console.WriteLine("/?, /help, /h  Show this usage.");
+				System.Console.WriteLine("/x             Exit without waiting for the enter key.");
+				System.Console.WriteLine("/e             Ignore errors in the level where possible.");
+				System.Console.WriteLine("levelfile      The level file to show the statistics of.");
+			} else {
+				try {
+					SLib.SSLevel lLevel;
+					using (System.IO.FileStream lStream = System.IO.File.OpenRead(_Cls.Filename)) {
+						lLevel = SLib.SSLevel.Load(lStream, _Cls.IgnoreErrors);
+					}
+					int lTiles = 0, lNormal = 0, lSolid = 0, lDoors = 0, lFlyUnderOver = 0, lBig = 0, lTurfFlags = 0, lSafetyZones = 0, lGoals = 0;
+					foreach (byte lTile in lLevel.Tiles) {
+						if (lTile != SLib.SSTile.Empty) lTiles++;
+						if (SLib.SSTile.IsNormal(lTile)) lNormal++;
+						if (SLib.SSTile.IsSolid(lTile)) lSolid++;
+						if (SLib.SSTile.IsDoor(lTile)) lDoors++;
+						if (SLib.SSTile.IsFlyUnderOver(lTile)) lFlyUnderOver++;
+						if (SLib.SSTile.IsBig(lTile)) lBig++;
+						if (lTile == SLib.SSTile.TurfFlag) lTurfFlags++;
+						if (lTile == SLib.SSTile.SafetyZone) lSafetyZones++;
+						if (lTile == SLib.SSTile.Goal) lGoals++;
+					}
+					System.Console.WriteLine("Tileset: " + (lLevel.Tileset != null ? "custom" : "standard"));
+					System.Console.WriteLine("Tiles: " + lTiles);
+					System.Console.WriteLine("Normal tiles: " + lNormal);
+					System.Console.WriteLine("Solid tiles: " + lSolid);
+					System.Console.WriteLine("Doors: " + lDoors);
+					System.Console.WriteLine("Fly-over/under tiles: " + lFlyUnderOver);
+					System.Console.WriteLine("Big tiles: " + lBig);
+					System.Console.WriteLine("Turf flags: " + lTurfFlags);
+					System.Console.WriteLine("Safety zones: " + lSafetyZones);
+					System.Console.WriteLine("Goals: " + lGoals);
+				} catch (Exception lE) {
+					System.Console.WriteLine("Error: " + lE.Message);
+				}
+			}
+			ExitCleanup();
+		}
+		
 		private static void ExitCleanup() {
 			// The pause is skipped only when /x was given; it runs after everything else, so _Cls
 			// must already be set or this throws.

@@ -114,7 +114,7 @@ namespace ZenroVia
 			Regex mExecutableRegex = new Regex(
 				@"^
 				  (
-				  (""(?<exe>.+)"")
+				  (""(?<exe>[^""]+)"")
 				  | (?<exe>\S+) 
 				  )
 				  (\s*)
@@ -173,7 +173,7 @@ namespace ZenroVia
 						  (?<name>((\w+) | (\?)))
 						  ([:=])
 						  (
-						  (""(?<parameter>.*)"")
+						  (""(?<parameter>[^""]*)"")
 						  | (?<parameter>\S*) 
 						  )
 						  (($)|(\s+))
@@ -199,7 +199,7 @@ namespace ZenroVia
 				}
 				
 				// whatever is left is the value...
-				ProcessSwitch("", pCommandLine, pReceiver);
+				ProcessSwitch("", pCommandLine.Trim('"'), pReceiver);
 
 				break;
 			}

@@ -288,19 +288,19 @@ namespace ZenroVia.Collections
 			
 			if (pArray.Rank != 1)
 			{
-				throw new ArgumentException("pArray", "Array was multidimensional!");
+				throw new ArgumentException("Array was multidimensional!", "pArray");
 			}
 			
-			// Also fails on an empty list copied into an empty array, or into any array at an
-			// index equal to its length.
-			if (pArray.GetLength(0) <= pStartIndex)
+			// An index equal to the array's length is allowed, as nothing is copied there when the
+			// list is empty.
+			if (pArray.GetLength(0) < pStartIndex)
 			{
-				throw new ArgumentException("pStartIndex", "Invalid index!");
+				throw new ArgumentException("Invalid index!", "pStartIndex");
 			}
 			
 			if (pArray.GetLength(0) - pStartIndex < Count)
 			{
-				throw new ArgumentException("pArray", "Not enough space in array!");
+				throw new ArgumentException("Not enough space in array!", "pArray");
 			}
 
 			int mCurrentIndex = pStartIndex;
@@ -555,11 +555,11 @@ namespace ZenroVia.Collections
 
 			int mCurrentIndex = 0;
 
-			// Matches by reference (==), not by Equals, so an equal but separate boxed value or
-			// string is not found. A null item matches the first null entry.
+			// Matches by object.Equals, as an IList does, so an equal boxed value or string is
+			// found. A null item matches the first null entry.
 			while (mCurrentNode != null)
 			{
-				if (mCurrentNode.Item == pItem)
+				if (object.Equals(mCurrentNode.Item, pItem))
 				{
 					return mCurrentIndex;
 				}
