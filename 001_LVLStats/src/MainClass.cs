@@ -73,7 +73,7 @@ namespace LVLStats {
 			_Parser.GotSwitch += new CommandLineParser.GotSwitchEventHandler(_Parser_GotSwitch);
 			_Parser.InvalidSwitchType += new CommandLineParser.InvalidSwitchTypeEventHandler(_Parser_InvalidSwitchType);
 			_Parser.Parse(Environment.CommandLine, _Cls);
-			if (_Cls.ShowHelp || _Cls.Filename == null || _Cls.Filename.Length == 0) {
+			if (_Cls.ShowHelp || string.IsNullOrEmpty(_Cls.Filename)) {
 				System.Console.WriteLine("/?, /help, /h  Show this usage.");
 				System.Console.WriteLine("/x             Exit without waiting for the enter key.");
 				System.Console.WriteLine("/e             Ignore errors in the level where possible.");
