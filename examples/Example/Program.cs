@@ -16,14 +16,14 @@ namespace Example
 		static void Main()
 		{
 			LinkedList mList = new LinkedList();
-			foreach (int i in new int[] { 42, 7, 19, 3, 25, 11 })
+			foreach (int mNumber in new int[] { 42, 7, 19, 3, 25, 11 })
 			{
-				mList.Add(i);
+				mList.Add(mNumber);
 			}
 			QuickSort.Default.Sort(mList, false);
-			foreach (object o in mList)
+			foreach (object mItem in mList)
 			{
-				Console.Write(o + " ");
+				Console.Write(mItem + " ");
 			}
 			Console.WriteLine();
 
