@@ -148,14 +148,16 @@ namespace SLib {
 				pStream.Read(TileDataHeader, 0, 4);
 				Int32 TileDataOffset = BitConverter.ToInt32(TileDataHeader, 0);
 				// An offset equal to the length is accepted and simply leaves no tile records.
-				if(TileDataOffset > pStream.Length)
+				if(TileDataOffset > pStream.Length) {
+					UncorruptedTileset.Dispose();
 					throw new ApplicationException("Unable to load level. Tileset was loaded successfully but its header was corrupted so the tile data could not be loaded.");
+				}
 				pStream.Position = TileDataOffset;
-				// With pIgnoreErrors a wrong-sized tileset is dropped: it is neither disposed nor
-				// kept, and the level loads with no tileset.
+				// With pIgnoreErrors a wrong-sized tileset is disposed and dropped, and the level
+				// loads with no tileset.
 				if(UncorruptedTileset.Width != 304 || UncorruptedTileset.Height != 160) {
+					UncorruptedTileset.Dispose();
 					if(!pIgnoreErrors) {
-						UncorruptedTileset.Dispose();
 						throw new ApplicationException("Unable to load level. Tileset had invalid size.");
 					}
 				} else {
