@@ -88,7 +88,7 @@ namespace SLib {
 		public static bool IsValid(byte pValue) {
 			// Valid IDs are 0-190, 216, 217, 219 and 220; for example 191-215 and 218 are
 			// rejected.
-			if((pValue > 190 && pValue < 216) || pValue == 218 || pValue > 220)
+			if((pValue > 190 && pValue < SmallAsteroid) || pValue == 218 || pValue > Wormhole)
 				return false;
 			return true;
 		}
