@@ -71,13 +71,12 @@ namespace ZenroVia.Collections
 				throw new ArgumentNullException("pComparer");
 			}
 
-			// Starts true only so the loop body runs at least once; inside the loop it means "a
-			// swap happened in this pass".
-			bool mDone = true;
+			// Starts true only so the loop body runs at least once.
+			bool mSwapped = true;
 
-			while (mDone)
+			while (mSwapped)
 			{
-				mDone = false;
+				mSwapped = false;
 
 				// Count - 1 stops at the second to last index because each step compares i with i
 				// + 1. An empty list makes the bound -1 and the loop never runs.
@@ -92,7 +91,7 @@ namespace ZenroVia.Collections
 
 							// since we swapped elements, we need to
 							// keep searching for elements that we haven't checked
-							mDone = true;
+							mSwapped = true;
 						}
 					}
 					else
@@ -104,7 +103,7 @@ namespace ZenroVia.Collections
 
 							// since we swapped elements, we need to
 							// keep searching for elements that we haven't checked
-							mDone = true;
+							mSwapped = true;
 						}
 					}
 				}
